@@ -8,5 +8,10 @@ namespace PelveBex.Internationalisation
     public interface IInternationalisationReference
     {
         IEnumerable<Country> Countries { get; }
+
+        /// <summary>
+        /// The text shown for the key.
+        /// </summary>
+        string Get(I18nKey key);
     }
 }

@@ -92,5 +92,12 @@ namespace PelveBex.Internationalisation
         /// is still a List that a caller could cast and modify.
         /// </summary>
         public IEnumerable<Country> Countries { get; private set; }
+
+        private static readonly Dictionary<I18nKey, string> _texts = new Dictionary<I18nKey, string>()
+        {
+            { I18nKey.Loading, "Loading..." }
+        };
+
+        public string Get(I18nKey key) => _texts[key];
     }
 }

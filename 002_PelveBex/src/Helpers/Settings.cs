@@ -10,7 +10,7 @@ namespace PelveBex.Helpers
         /// Settings read and write through CrossSettings.Current on each access, so values persist
         /// across app restarts.
         /// </summary>
-        static ISettings AppSettings => CrossSettings.Current;
+        static Plugin.Settings.Abstractions.ISettings AppSettings => CrossSettings.Current;
 
         const string _usernameKey = "username_key";
         const string _expiryKey = "expiry_key";

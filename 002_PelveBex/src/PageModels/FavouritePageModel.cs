@@ -77,7 +77,7 @@ namespace PelveBex.PageModels
             // before it closes.
             using (var progressDialog = _userDialogs.Loading())
             {
-                var store = await _apiClient.GetStoreDetailsAsync(favourite.StoreId);
+                var store = await _apiClient.GetStoreDetailsAsync(favourite.Id);
 
                 await CoreMethods.PushPageModel<PreviewPageModel>(store, true);
 

@@ -353,7 +353,8 @@ namespace PelveBex.PageModels
         {
             const string key = "<STRIPE_SECRET_KEY_PLACEHOLDER>";
             var environment = "live";
-            StripeConfiguration.SetApiKey("sk_" + environment + "_" + Transformer.Transform(key));
+            StripeConfiguration.StripeClient = new StripeClient("sk_" + environment + "_" + Transformer.Transform(key),
+                apiBase: Environment.GetEnvironmentVariable("PELVEBEX_STRIPE_URL") ?? "https://api.stripe.com");
             ((StripePage) CurrentPage).ConfirmButton.IsEnabled = false;
 
             try
@@ -364,7 +365,7 @@ namespace PelveBex.PageModels
 
                     if (!UseSavedCard && !SaveCard)
                     {
-                        var stripeAccount = new RequestOptions { StripeConnectAccountId = Store.Vendor.StripeApiKey };
+                        var stripeAccount = new RequestOptions { StripeAccount = Store.Vendor.StripeApiKey };
                         var token = await CreateCardTokenAsync(stripeAccount);
                         charge = await CreateChargeAsync(token.Id);
                     }
@@ -390,7 +391,7 @@ namespace PelveBex.PageModels
                 await CurrentPage.DisplayAlert("Success", $"Your payment of {PaymentTotal} to {Store.Vendor.Vendor} was successful.", "OK");
                 await CoreMethods.PopPageModel(true, true, true);
             }
-            catch (StripeException e) when (e.StripeError.ErrorType == "card_error")
+            catch (StripeException e) when (e.StripeError.Type == "card_error")
             {
                 await _invoiceService.ErrorAsync(e.StripeError.Message);
                 await CurrentPage.DisplayAlert("Payment fail", e.StripeError.Message, "OK");
@@ -438,7 +439,7 @@ namespace PelveBex.PageModels
             var customer = await customerService.CreateAsync(new CustomerCreateOptions
             {
                 Email = _settings.Username,
-                SourceToken = cardTokenId
+                Source = cardTokenId
             });
             return customer;
         }
@@ -447,11 +448,11 @@ namespace PelveBex.PageModels
         {
             var tokenCreateOptions = new TokenCreateOptions
             {
-                Card = new CreditCardOptions
+                Card = new TokenCardOptions
                 {
                     Number = CardNumber,
-                    ExpMonth = ExpiryMonth,
-                    ExpYear = ExpiryYear,
+                    ExpMonth = ExpiryMonth.ToString(),
+                    ExpYear = ExpiryYear.ToString(),
                     Cvc = Cvc,
                     Name = NameOnCard
                 }
@@ -463,8 +464,8 @@ namespace PelveBex.PageModels
 
         private async Task<Token> CreateCustomerCardTokenAsync()
         {
-            var tokenCreateOptions = new TokenCreateOptions { CustomerId = _settings.CustomerId };
-            var requestOptions = new RequestOptions { StripeConnectAccountId = Store.Vendor.StripeApiKey };
+            var tokenCreateOptions = new TokenCreateOptions { Customer = _settings.CustomerId };
+            var requestOptions = new RequestOptions { StripeAccount = Store.Vendor.StripeApiKey };
             var tokenService = new TokenService();
             var token = await tokenService.CreateAsync(tokenCreateOptions, requestOptions);
             return token;
@@ -477,9 +478,9 @@ namespace PelveBex.PageModels
                 Amount = (int)Math.Round(Total * 100M),
                 Currency = CurrencyCode?.ToLower(),
                 Description = Store.Vendor.Vendor,
-                SourceId = tokenId
+                Source = tokenId
             };
-            var requestOptions = new RequestOptions { StripeConnectAccountId = Store.Vendor.StripeApiKey };
+            var requestOptions = new RequestOptions { StripeAccount = Store.Vendor.StripeApiKey };
             var chargeService = new ChargeService();
             var charge = await chargeService.CreateAsync(chargeCreateOptions, requestOptions);
             return charge;

@@ -1,7 +1,10 @@
+using PelveBex.Models;
 using PelveBex.RefitModels;
 using Plugin.Connectivity;
 using Refit;
+using System;
 using System.Net.Http;
+using System.Threading.Tasks;
 
 namespace PelveBex.RestClients
 {
@@ -11,5 +14,14 @@ namespace PelveBex.RestClients
     public interface IApiClient
     {
         HttpClient HttpClient { get; }
+
+        /// <summary>
+        /// Null when the API knows no store with that id.
+        /// </summary>
+        Task<StoreProductModel> GetStoreDetailsAsync(Guid storeId);
+
+        Task<PagedResult<SearchResultModel>> Search(string searchTerm);
+
+        Task<SearchProductModel> GetStoreProduct(string locationShortcode, string productSlug);
     }
 }

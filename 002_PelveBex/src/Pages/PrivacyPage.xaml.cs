@@ -1,0 +1,12 @@
+using Xamarin.Forms;
+
+namespace PelveBex.Pages
+{
+    public partial class PrivacyPage : ContentPage
+    {
+        public PrivacyPage()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using Xamarin.Forms;
+
+namespace PelveBex.Pages
+{
+    public partial class RegisterPage : ContentPage
+    {
+        public RegisterPage()
+        {
+            InitializeComponent();
+        }
+    }
+}

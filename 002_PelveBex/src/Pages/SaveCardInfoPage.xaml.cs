@@ -1,0 +1,12 @@
+using Xamarin.Forms;
+
+namespace PelveBex.Pages
+{
+    public partial class SaveCardInfoPage : ContentPage
+    {
+        public SaveCardInfoPage()
+        {
+            InitializeComponent();
+        }
+    }
+}
