@@ -8,7 +8,7 @@ namespace PelveBex.Helpers
         /// <summary>
         /// Only these exact URLs match; a trailing slash or query string difference is not caught.
         /// </summary>
-        static string[] _uris = new string[] { "https://sendgrid.com/", "https://www.kiosk-pay.example/account/updateprofile", "https://www.kiosk-pay.example/ui/home/TermsAndConditions" };
+        static string[] _uris = new string[] { "https://sendgrid.com/", "https://www.vendor-portal.example/account/updateprofile", "https://www.vendor-portal.example/ui/home/TermsAndConditions" };
 
         protected override void OnAttachedTo(WebView bindable)
         {
