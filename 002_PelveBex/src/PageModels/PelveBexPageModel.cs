@@ -66,7 +66,7 @@ namespace PelveBex.PageModels
             base.ViewIsAppearing(sender, e);
 
             if (_showTip is null)
-                _showTip = _settings.IsFirstRun();
+                _showTip = _settings.IsFirstRun(false);
 
             IsCameraEnabled = true;
 
@@ -176,15 +176,19 @@ namespace PelveBex.PageModels
                     await CurrentPage.DisplayAlert("Slow down, tiger", "We couldn't find any details for that My PelveBex. Please speak with" 
                                                                        + " a store keeper" 
                                                                        + " and double check that the code you have scanned is correct.", "OK");
+
+                    IsCameraEnabled = true;
                 }
                 else if (store.IsUnpublished)
                 {
                     await CurrentPage.DisplayAlert("Not so fast", "This My PelveBex is currently unpublished. Sorry for the inconvenience but please try again soon!", "OK");
+
+                    IsCameraEnabled = true;
                 }
                 else
                 {
-                    // Push directly to the preview page.
-                    await CoreMethods.PushPageModel<PreviewPageModel>(store, true);
+                    // Open the store that was scanned.
+                    await CoreMethods.PushPageModel<StorePageModel>(store, true);
                 }
             }
         }
