@@ -10,7 +10,7 @@ using Xamarin.Forms;
 namespace PelveBex.PageModels
 {
     /// <summary>
-    /// Lists the saved favourite stalls and opens a stall's preview page when one is tapped.
+    /// Lists the saved favourite stalls and opens a stall's detail page when one is tapped.
     /// </summary>
     public class FavouritePageModel : AppStateAwareBasePageModel
     {
@@ -79,7 +79,7 @@ namespace PelveBex.PageModels
             {
                 var store = await _apiClient.GetStoreDetailsAsync(favourite.Id);
 
-                await CoreMethods.PushPageModel<PreviewPageModel>(store, true);
+                await CoreMethods.PushPageModel<FavouriteDetailPageModel>(store, true);
 
                 _selectedItem = null;
                 RaisePropertyChanged(nameof(SelectedItem));

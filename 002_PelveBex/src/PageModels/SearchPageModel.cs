@@ -5,6 +5,7 @@ using PelveBex.Models;
 using PelveBex.RestClients;
 using System;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using System.Linq;
 
 namespace PelveBex.PageModels
@@ -98,7 +99,8 @@ namespace PelveBex.PageModels
                     response.StorePhoneNumber = searchResult.PhoneNumber;
                     response.Email = searchResult.Email;
 
-                    await CoreMethods.PushPageModel<ProductDetailPageModel>(response);
+                    // The search result names no country, so the device's culture formats it.
+                    await CoreMethods.PushPageModel<ProductDetailPageModel>(new Tuple<ProductModel, CultureInfo>(response, CultureInfo.CurrentCulture));
                 }
             });
 
