@@ -277,8 +277,6 @@ namespace PelveBex.Host
             }
             if (page is TabbedPage tabbedPage)
             {
-                foreach (var tab in tabbedPage.Children)
-                    Show(tab is NavigationPage ? null : tab);
                 if (!(bool)tabbedPage.GetValue(HookedProperty))
                 {
                     tabbedPage.SetValue(HookedProperty, true);
@@ -390,10 +388,8 @@ namespace PelveBex.Host
             if (source is UrlWebViewSource url)
                 return url.Url;
             var html = (source as HtmlWebViewSource)?.Html ?? "";
-            var text = Regex.Replace(WebUtilityDecode(Regex.Replace(html, "<[^>]+>", " ")), @"\s+", " ").Trim();
+            var text = Regex.Replace(System.Net.WebUtility.HtmlDecode(Regex.Replace(html, "<[^>]+>", " ")), @"\s+", " ").Trim();
             return text.Length > 300 ? text.Substring(0, 300) + "..." : text;
         }
-
-        private static string WebUtilityDecode(string text) => System.Net.WebUtility.HtmlDecode(text);
     }
 }
