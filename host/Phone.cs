@@ -346,7 +346,7 @@ namespace PelveBex.Host
                     screen.WriteLine($"{indent}[{Number(button)}] button {button.Text}{(button.IsEnabled ? "" : " (disabled)")}");
                     return;
                 case ImageButton imageButton:
-                    screen.WriteLine($"{indent}[{Number(imageButton)}] image button {(imageButton.Source as FileImageSource)?.File}");
+                    screen.WriteLine($"{indent}[{Number(imageButton)}] image button {(imageButton.Source as FileImageSource)?.File}{(imageButton.IsEnabled ? "" : " (disabled)")}");
                     return;
                 case Image image:
                     if (tappable)

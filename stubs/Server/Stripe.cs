@@ -112,6 +112,11 @@ namespace PelveBex.StubServer
                         return Error(context, 400, "invalid_request_error", null, "This value must be greater than or equal to 1.");
                     }
 
+                    if (string.IsNullOrEmpty(form["currency"]))
+                    {
+                        return Error(context, 400, "invalid_request_error", null, "Missing required param: currency.");
+                    }
+
                     token.Used = true;
                     if (token.Card.Number == DeclinedNumber)
                     {

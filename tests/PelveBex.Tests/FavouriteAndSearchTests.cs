@@ -40,6 +40,7 @@ namespace PelveBex.Tests
             _session.Do("back");
 
             Assert.Contains("Removed from favourites", _session.Tap("image button favourite.png"));
+            Assert.DoesNotContain("Added to favourites", _session.Tap("image button unfavourite.png (disabled)"));
             Thread.Sleep(3000);
             _session.Tap("image button expand.png");
             _session.Tap("Phone +64");

@@ -53,6 +53,7 @@ namespace PelveBex.Tests
         public const string NzStore = "https://www.farmgatestall.example/store/3f2a6c1e-7b4d-4e8a-9c1f-5d6e7f8a9b01";
         public const string GbStore = "https://www.farmgatestall.example/store/1a2b3c4d-5e6f-4a7b-8c9d-0e1f2a3b4c03";
         public const string DemoStore = "https://www.farmgatestall.example/store/d3e4f5a6-b7c8-4d9e-a0f1-b2c3d4e5f604";
+        public const string CaStore = "https://www.farmgatestall.example/store/e5f6a7b8-c9d0-4e1f-a2b3-c4d5e6f70705";
 
         private readonly StringWriter _output = new StringWriter();
         private Phone _phone;

@@ -79,12 +79,31 @@ namespace PelveBex.Tests
         {
             Scan(Session.NzStore);
             Assert.Contains("Added to favourites", _session.Tap("image button unfavourite.png"));
+            Assert.DoesNotContain("Removed from favourites", _session.Tap("image button favourite.png (disabled)"));
             Thread.Sleep(3000);
             Assert.Contains("image button favourite.png", _session.Do("show"));
 
             Assert.Contains("Removed from favourites", _session.Tap("image button favourite.png"));
             Thread.Sleep(3000);
             Assert.Contains("image button unfavourite.png", _session.Do("show"));
+        }
+
+        [Fact]
+        public void AStallInACountryTheAppDoesNotListOpensItsStorePaymentAndFavouritePages()
+        {
+            Assert.Contains("=== StorePage: Maple Hollow Sugar Shack", Scan(Session.CaStore));
+            _session.Tap("image button unfavourite.png");
+            Thread.Sleep(3000);
+            _session.Tap("button +", "Maple Syrup");
+            Assert.Matches(@"Total \S*14\.00", _session.Tap("button Pay"));
+            Assert.Contains("=== StripePage: Card payment", _session.Tap("button Pay now"));
+
+            _session.Tap("button Cancel");
+            _session.Do("back");
+            _session.Do("back");
+            _session.Do("tab 1");
+            Assert.Contains("=== FavouriteDetailPage: Maple Hollow Sugar Shack", _session.Select("Maple Hollow Sugar Shack"));
+            Assert.DoesNotContain("! crash", _session.Output);
         }
 
         [Fact]

@@ -223,9 +223,9 @@ namespace PelveBex.PageModels
             }
 
             // A vendor country missing from the list gives a null currency code; the culture
-            // lookup on the next line passes a null tag to CultureInfo in the same case.
+            // lookup on the next line keeps the device's culture in the same case.
             CurrencyCode = _i18n.Countries.FirstOrDefault(c => c.Alpha3 == Store.Vendor.CountryCode)?.CurrencyCode;
-            CultureInfo = new CultureInfo(_i18n.Countries.FirstOrDefault(c => c.Alpha3 == Store.Vendor.CountryCode)?.LanguageTag);
+            CultureInfo = new CultureInfo(_i18n.Countries.FirstOrDefault(c => c.Alpha3 == Store.Vendor.CountryCode)?.LanguageTag ?? CultureInfo.CurrentCulture.Name);
             ((Culture)CurrentPage.Resources["culture"]).CultureInfo = CultureInfo;
             FavDetailPage = CurrentPage as FavouriteDetailPage;
 
@@ -401,11 +401,13 @@ namespace PelveBex.PageModels
         /// Blocks a second toggle while the animation and repository write are running.
         /// </summary>
         private bool _canToggleFavourite = true;
-        public Command ToggleFavouriteCommand => new Command(async () =>
+        private Command _toggleFavouriteCommand;
+        public Command ToggleFavouriteCommand => _toggleFavouriteCommand ?? (_toggleFavouriteCommand = new Command(async () =>
         {
-            // The command's can-execute is not re-queried when this flag changes, so bound
-            // controls may stay enabled.
+            // The command's can-execute is re-queried whenever this flag changes, so bound
+            // controls are disabled meanwhile.
             _canToggleFavourite = false;
+            ToggleFavouriteCommand.ChangeCanExecute();
 
             FavDetailPage.Favourite.IsVisible = true;
 
@@ -436,7 +438,8 @@ namespace PelveBex.PageModels
             // flag is then left false and later toggles stay blocked.
             await favTask;
             _canToggleFavourite = true;
-        }, () => _canToggleFavourite);
+            ToggleFavouriteCommand.ChangeCanExecute();
+        }, () => _canToggleFavourite));
 
         public Command ToggleRevealCommand => new Command(async () =>
         {

@@ -47,8 +47,8 @@ namespace PelveBex.PageModels
 
             CurrencyCode = _i18n.Countries.FirstOrDefault(c => c.Alpha3 == Store.Vendor.CountryCode)?.CurrencyCode;
 
-            // If no country matches, LanguageTag is null and the CultureInfo constructor throws.
-            CultureInfo = new CultureInfo(_i18n.Countries.FirstOrDefault(c => c.Alpha3 == Store.Vendor.CountryCode)?.LanguageTag);
+            // If no country matches, LanguageTag is null and the device's culture is kept.
+            CultureInfo = new CultureInfo(_i18n.Countries.FirstOrDefault(c => c.Alpha3 == Store.Vendor.CountryCode)?.LanguageTag ?? CultureInfo.CurrentCulture.Name);
             ((Culture)CurrentPage.Resources["culture"]).CultureInfo = CultureInfo;
         }
 

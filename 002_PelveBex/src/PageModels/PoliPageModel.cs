@@ -205,8 +205,7 @@ namespace PelveBex.PageModels
                         NotificationURL = $"{NOTIFICATION_URL}{Invoice.Id}",
                         Timeout = 900 /* seconds */
                     };
-                    // An unsuccessful response with no exception leaves the web view unset and the
-                    // page open.
+                    // An unsuccessful response with no exception is handled as a failure below.
                     var poliResponse = await poli.Initiate(model, $"Basic {credentials}", timeoutToken.Token);
                     // success
                     if (poliResponse.Success)
@@ -217,6 +216,10 @@ namespace PelveBex.PageModels
                         await _invoiceService.InitiatedAsync(poliResponse.TransactionRefNo);
                         // Change the PoliView Source to the Navigate
                         ((PoliPage) this.CurrentPage).PoliView.Source = poliResponse.NavigateURL;
+                    }
+                    else
+                    {
+                        throw new InvalidOperationException("POLi did not initiate the transaction.");
                     }
                 }
                 catch (Exception ex)

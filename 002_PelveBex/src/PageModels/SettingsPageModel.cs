@@ -165,11 +165,8 @@ namespace PelveBex.PageModels
                 _settings.CustomerId = "";
                 _settings.CardNumberSuffix = "";
                 SavedCard = "No saved card";
-                using (var _ = _userDialogs.Alert("Your card has been removed.", "Card Removed"))
-                {
-
-                }
-            }, () => !string.IsNullOrEmpty(SavedCard));
+                _userDialogs.Alert("Your card has been removed.", "Card Removed");
+            }, () => !string.IsNullOrWhiteSpace(_settings.CustomerId));
 
         /// <summary>
         /// Unlike the sign-in page, success here leaves navigation unchanged.

@@ -329,8 +329,10 @@ namespace PelveBex.PageModels
         /// of animation overlap. The flag is cleared only after both finish. If the repo call
         /// throws, the flag stays false.
         /// </summary>
-        public Command ToggleFavouriteCommand => new Command(async () => {
+        private Command _toggleFavouriteCommand;
+        public Command ToggleFavouriteCommand => _toggleFavouriteCommand ?? (_toggleFavouriteCommand = new Command(async () => {
             _canToggleFavourite = false;
+            ToggleFavouriteCommand.ChangeCanExecute();
             StorePage.Favourite.IsVisible = true;
 
             Task favTask = null;
@@ -359,7 +361,8 @@ namespace PelveBex.PageModels
 
             await favTask;
             _canToggleFavourite = true;
-        }, () => _canToggleFavourite);
+            ToggleFavouriteCommand.ChangeCanExecute();
+        }, () => _canToggleFavourite));
 
         public Command ToggleRevealCommand => new Command(async () => {
             _isExpanded = !_isExpanded;
@@ -407,10 +410,9 @@ namespace PelveBex.PageModels
 
             CurrencyCode = _i18n.Countries.FirstOrDefault(c => c.Alpha3 == Store.Vendor.CountryCode)?.CurrencyCode;
             // Both lookups match the vendor's three-letter country code. With no match,
-            // CurrencyCode becomes null and new CultureInfo(null) throws, which in this async void
-            // method goes unobserved by the caller.
+            // CurrencyCode becomes null and the page keeps the device's culture.
             CultureInfo = new CultureInfo(_i18n.Countries
-                .FirstOrDefault(c => c.Alpha3 == Store.Vendor.CountryCode)?.LanguageTag);
+                .FirstOrDefault(c => c.Alpha3 == Store.Vendor.CountryCode)?.LanguageTag ?? CultureInfo.CurrentCulture.Name);
 
             // The page resource named "culture" is given the vendor's culture so that bindings on
             // the page format values in that culture rather than the device's.

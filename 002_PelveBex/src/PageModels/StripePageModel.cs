@@ -84,7 +84,7 @@ namespace PelveBex.PageModels
             Store = (StoreProductModel) initData;
             _payment = new Payment(Store);
             CurrencyCode = _i18n.Countries.FirstOrDefault(c => c.Alpha3 == Store.Vendor.CountryCode)?.CurrencyCode;
-            CultureInfo = new CultureInfo(_i18n.Countries.FirstOrDefault(c => c.Alpha3 == Store.Vendor.CountryCode)?.LanguageTag);
+            CultureInfo = new CultureInfo(_i18n.Countries.FirstOrDefault(c => c.Alpha3 == Store.Vendor.CountryCode)?.LanguageTag ?? CultureInfo.CurrentCulture.Name);
             ((Culture)CurrentPage.Resources["culture"]).CultureInfo = CultureInfo;
 
             Invoice = new InvoiceModel
