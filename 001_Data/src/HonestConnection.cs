@@ -6,11 +6,11 @@ namespace Data
     public class HonestConnection : SQLiteAsyncConnection
     {
         /// <summary>
-        /// Dates are stored as ticks; the table creation below is started but not awaited.
+        /// Dates are stored as ticks; the table exists once the constructor returns.
         /// </summary>
         public HonestConnection(string databasePath):base(databasePath, storeDateTimeAsTicks: true)
         {
-            this.CreateTablesAsync(CreateFlags.None, typeof(Favourite));
+            this.CreateTablesAsync(CreateFlags.None, typeof(Favourite)).GetAwaiter().GetResult();
         }
     }
 }

@@ -15,11 +15,7 @@ namespace PelveBex.Tests
 
         public FavouriteRepoTests()
         {
-            var connection = new HonestConnection(Path.Combine(Path.GetTempPath(), $"favourites-{Guid.NewGuid():N}.db3"));
-            // The connection starts creating its table without waiting for it; the app's first use
-            // comes long after, a test's at once.
-            connection.CreateTableAsync<Favourite>().Wait();
-            _repo = new FavouriteRepo(connection);
+            _repo = new FavouriteRepo(new HonestConnection(Path.Combine(Path.GetTempPath(), $"favourites-{Guid.NewGuid():N}.db3")));
         }
 
         [Fact]
@@ -42,6 +38,13 @@ namespace PelveBex.Tests
             await _repo.DeleteAsync(storeId);
             Assert.Null(await _repo.GetOrDefaultAsync(storeId));
             Assert.Single(await _repo.GetAllAsync());
+        }
+
+        [Fact]
+        public void ADatabaseThatCannotBeCreatedFailsAtOnce()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), $"missing-{Guid.NewGuid():N}");
+            Assert.Throws<SQLite.SQLiteException>(() => new HonestConnection(Path.Combine(folder, "favourites.db3")));
         }
 
         [Fact]
