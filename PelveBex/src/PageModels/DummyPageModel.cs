@@ -11,7 +11,7 @@ namespace PelveBex.PageModels
     public class DummyPageModel : FreshBasePageModel
     {
         private object _data;
-        private bool _isPushed = true;
+        private bool _isFirstAppearance = true;
 
         public override void Init(object initData)
         {
@@ -24,9 +24,9 @@ namespace PelveBex.PageModels
 
             // The flag flips on first appearance, so a later appearance, after the pushed page
             // returns, pops this page.
-            if (_isPushed)
+            if (_isFirstAppearance)
             {
-                _isPushed = false;
+                _isFirstAppearance = false;
 
                 // Only a StoreProductModel opens the store page; null or any other data falls back
                 // to settings.

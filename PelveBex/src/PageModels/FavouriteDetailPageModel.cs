@@ -251,18 +251,18 @@ namespace PelveBex.PageModels
 
         #region commands
 
-        private ImageSource _swipeUpIcon = _expandImg;
+        private ImageSource _revealIcon = _expandImg;
         public ImageSource RevealIcon
         {
-            get => _swipeUpIcon;
+            get => _revealIcon;
             set
             {
-                if (Equals(_swipeUpIcon, value))
+                if (Equals(_revealIcon, value))
                 {
                     return;
                 }
 
-                _swipeUpIcon = value;
+                _revealIcon = value;
                 RaisePropertyChanged(nameof(RevealIcon));
             }
         }

@@ -21,7 +21,7 @@ namespace PelveBex.PageModels
         private readonly Data.IFavouriteRepo _favRepo;
 
         private Data.Models.Favourite _selectedItem = null;
-        private ObservableCollection<Data.Models.Favourite> fs = new ObservableCollection<Data.Models.Favourite>();
+        private ObservableCollection<Data.Models.Favourite> _favourites = new ObservableCollection<Data.Models.Favourite>();
 
         public FavouritePageModel(IUserDialogs userDialogs,
                                   IApiClient apiClient,
@@ -47,15 +47,15 @@ namespace PelveBex.PageModels
 
         public ObservableCollection<Data.Models.Favourite> Favourites
         {
-            get => fs;
+            get => _favourites;
             set
             {
                 // Assigning the same collection instance raises nothing, so IsEmpty is only
                 // re-evaluated when a new list is set.
-                if (Equals(fs, value))
+                if (Equals(_favourites, value))
                     return;
 
-                fs = value;
+                _favourites = value;
 
                 RaisePropertyChanged(nameof(IsEmpty));
                 RaisePropertyChanged();

@@ -28,7 +28,7 @@ namespace PelveBex.PageModels
         /// Null until the first appearance, so the first-run check is read only once per page
         /// model.
         /// </summary>
-        public bool? _showTip = null;
+        private bool? _showTip = null;
 
         public bool IsCameraEnabled
         {

@@ -242,10 +242,10 @@ namespace PelveBex.PageModels
             }
         }
 
-        private Command<WebNavigatingEventArgs> navigatingCommand;
+        private Command<WebNavigatingEventArgs> _navigatingCommand;
         public Command<WebNavigatingEventArgs> NavigatingCommand => 
-            navigatingCommand ?? (
-                navigatingCommand = new Command<WebNavigatingEventArgs>(
+            _navigatingCommand ?? (
+                _navigatingCommand = new Command<WebNavigatingEventArgs>(
                     async (param) =>
                     {
                         try

@@ -366,9 +366,9 @@ namespace PelveBex.PageModels
 
         public Command ToggleRevealCommand => new Command(async () => {
             _isExpanded = !_isExpanded;
-            // The coordinates are captured before any translation. Item2 is used as the top edge
+            // The coordinates are captured before any translation. Y is used as the top edge
             // of the main content.
-            var coyImageCoords = StorePage.MainContent.GetScreenCoordinates();
+            var mainContentCoords = StorePage.MainContent.GetScreenCoordinates();
             var screenMetrics = DeviceDisplay.ScreenMetrics;
             
             if (_isExpanded) {
@@ -379,7 +379,7 @@ namespace PelveBex.PageModels
                 // tall, and content at Y=200 moves 440 units down. This happens while the vendor
                 // detail rotates flat and fades in.
                 await Task.WhenAll(
-                    StorePage.MainContent.TranslateTo(0, screenMetrics.Height / screenMetrics.Density - coyImageCoords.Item2, 1000,
+                    StorePage.MainContent.TranslateTo(0, screenMetrics.Height / screenMetrics.Density - mainContentCoords.Y, 1000,
                         Easing.BounceOut),
                     StorePage.VendorDetail.RotateXTo(0, 1000, Easing.SpringOut),
                     StorePage.VendorDetail.FadeTo(1, 1000));
