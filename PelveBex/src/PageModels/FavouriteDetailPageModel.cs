@@ -205,7 +205,7 @@ namespace PelveBex.PageModels
                 // "C2" uses the vendor country's culture for the symbol and separators, e.g. 12.5
                 // in en-NZ gives "$12.50".
                 var formattedAmount = Total.ToString("C2", CultureInfo);
-                return string.Format($"Pay {formattedAmount} {CurrencyCode}");
+                return $"Pay {formattedAmount} {CurrencyCode}";
             }
         }
 
@@ -231,11 +231,9 @@ namespace PelveBex.PageModels
 
             // The stored favourite record, not the incoming data, decides which icon shows at
             // first.
-            var favImg = await _favouriteRepo.GetOrDefaultAsync(Store.Id) == null
+            FavouriteIcon = await _favouriteRepo.GetOrDefaultAsync(Store.Id) == null
                 ? _unfavImg
-                : (ImageSource)_favImg;
-
-            FavouriteIcon = favImg;
+                : _favImg;
         }
 
         protected override void ViewIsAppearing(object sender, System.EventArgs e)

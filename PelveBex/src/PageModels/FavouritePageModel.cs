@@ -75,7 +75,7 @@ namespace PelveBex.PageModels
         {            
             // The loading dialog stays up until navigation finishes, and the selection is cleared
             // before it closes.
-            using (var progressDialog = _userDialogs.Loading())
+            using (_userDialogs.Loading())
             {
                 var store = await _apiClient.GetStoreDetailsAsync(favourite.Id);
 

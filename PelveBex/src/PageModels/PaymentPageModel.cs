@@ -133,7 +133,7 @@ namespace PelveBex.PageModels
             {
                 var price = Total.ToString("C2", CultureInfo);
 
-                return string.Format($"Total {price} {CurrencyCode}");
+                return $"Total {price} {CurrencyCode}";
             }
         }
 

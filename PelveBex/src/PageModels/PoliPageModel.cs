@@ -258,13 +258,11 @@ namespace PelveBex.PageModels
                                 // query strings such as the token still match.
                                 case var _ when url.StartsWith(SUCCESS_URL, StringComparison.OrdinalIgnoreCase):
                                     param.Cancel = true;
-                                    Task display;
-                                    var token = "";
                                     // An empty token is passed when the URL carries none.
-                                    token = _tokenRegex.IsMatch(url) ? _tokenRegex.Match(url).Groups["token"].Value : "";
+                                    var token = _tokenRegex.IsMatch(url) ? _tokenRegex.Match(url).Groups["token"].Value : "";
 
                                     var success = _invoiceService.SuccessAsync(Invoice.PaymentProviderReference, token);
-                                    display = CurrentPage.DisplayAlert(
+                                    var display = CurrentPage.DisplayAlert(
                                         "Success", $"Your payment of ${Total:0.00} to {Store.Vendor.Vendor} was successful.", "OK");
 
                                     // The page is popped only after both the recording and the

@@ -70,9 +70,7 @@ namespace PelveBex.PageModels
             // The page must declare a "culture" resource of type Helpers.Culture, or the lookup or
             // cast throws; setting its CultureInfo makes the page's bindings use the caller's
             // culture.
-            ResourceDictionary pageResources = CurrentPage.Resources;
-            Helpers.Culture culture = (Helpers.Culture) pageResources["culture"];
-            culture.CultureInfo = CultureInfo;
+            ((Culture)CurrentPage.Resources["culture"]).CultureInfo = CultureInfo;
         }
     }
 }

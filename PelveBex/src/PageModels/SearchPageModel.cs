@@ -64,7 +64,7 @@ namespace PelveBex.PageModels
         public Xamarin.Forms.Command SearchCommand =>
             new Xamarin.Forms.Command(async () =>
             {
-                using (var dialog = _userDialogs.Loading(_i18n.Get(I18nKey.Loading)))
+                using (_userDialogs.Loading(_i18n.Get(I18nKey.Loading)))
                 {
                     var page = await _apiClient.Search(SearchTerm);
 
@@ -83,7 +83,7 @@ namespace PelveBex.PageModels
         public Xamarin.Forms.Command<SearchResultModel> SearchDetailCommand =>
             new Xamarin.Forms.Command<SearchResultModel>(async searchResult =>
             {
-                using (var dialog = _userDialogs.Loading(_i18n.Get(I18nKey.Loading)))
+                using (_userDialogs.Loading(_i18n.Get(I18nKey.Loading)))
                 {
                     // The returned product is enriched with store and distance fields from the
                     // search result before it is passed to the detail page.

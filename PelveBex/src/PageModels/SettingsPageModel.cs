@@ -89,7 +89,7 @@ namespace PelveBex.PageModels
             }
         }
 
-        public string Version => $"Version {"1.15"}";
+        public string Version => "Version 1.15";
         
         public Regex EmailValidRegex { get; } = new Regex(@"\A(?:[a-z0-9!#$%&'*+/=?^_`{|}~-]+(?:\.[a-z0-9!#$%&'*+/=?^_`{|}~-]+)*@(?:[a-z0-9](?:[a-z0-9-]*[a-z0-9])?\.)+[a-z0-9](?:[a-z0-9-]*[a-z0-9])?)\Z", RegexOptions.IgnoreCase);
 

@@ -416,8 +416,7 @@ namespace PelveBex.PageModels
 
             // The page resource named "culture" is given the vendor's culture so that bindings on
             // the page format values in that culture rather than the device's.
-            var culture = (Culture)CurrentPage.Resources["culture"];
-            culture.CultureInfo = CultureInfo;
+            ((Culture)CurrentPage.Resources["culture"]).CultureInfo = CultureInfo;
 
             StorePage = CurrentPage as StorePage;
 

@@ -436,12 +436,11 @@ namespace PelveBex.PageModels
         private async Task<Customer> CreateCustomerAsync(string cardTokenId)
         {
             var customerService = new CustomerService();
-            var customer = await customerService.CreateAsync(new CustomerCreateOptions
+            return await customerService.CreateAsync(new CustomerCreateOptions
             {
                 Email = _settings.Username,
                 Source = cardTokenId
             });
-            return customer;
         }
 
         private async Task<Token> CreateCardTokenAsync(RequestOptions requestOptions = null)
@@ -458,8 +457,7 @@ namespace PelveBex.PageModels
                 }
             };
             var tokenService = new TokenService();
-            var card = await tokenService.CreateAsync(tokenCreateOptions, requestOptions);
-            return card;
+            return await tokenService.CreateAsync(tokenCreateOptions, requestOptions);
         }
 
         private async Task<Token> CreateCustomerCardTokenAsync()
@@ -467,8 +465,7 @@ namespace PelveBex.PageModels
             var tokenCreateOptions = new TokenCreateOptions { Customer = _settings.CustomerId };
             var requestOptions = new RequestOptions { StripeAccount = Store.Vendor.StripeApiKey };
             var tokenService = new TokenService();
-            var token = await tokenService.CreateAsync(tokenCreateOptions, requestOptions);
-            return token;
+            return await tokenService.CreateAsync(tokenCreateOptions, requestOptions);
         }
 
         private async Task<Charge> CreateChargeAsync(string tokenId)
@@ -482,8 +479,7 @@ namespace PelveBex.PageModels
             };
             var requestOptions = new RequestOptions { StripeAccount = Store.Vendor.StripeApiKey };
             var chargeService = new ChargeService();
-            var charge = await chargeService.CreateAsync(chargeCreateOptions, requestOptions);
-            return charge;
+            return await chargeService.CreateAsync(chargeCreateOptions, requestOptions);
         }
 
         static bool IsValidCardNumber(string cardNumber)
