@@ -23,10 +23,10 @@ namespace PelveBex.PageModels
 {
     public class StorePageModel : AppStateAwareBasePageModel
     {
-        private static readonly Xamarin.Forms.ImageSource _favImg = ImageSource.FromFile("favourite.png");
-        private static readonly Xamarin.Forms.ImageSource _unfavImg = ImageSource.FromFile("unfavourite.png");
-        private static readonly Xamarin.Forms.ImageSource _expandImg = ImageSource.FromFile("expand.png");
-        private static readonly Xamarin.Forms.ImageSource _collapseImg = ImageSource.FromFile("collapse.png");
+        private static readonly ImageSource _favImg = ImageSource.FromFile("favourite.png");
+        private static readonly ImageSource _unfavImg = ImageSource.FromFile("unfavourite.png");
+        private static readonly ImageSource _expandImg = ImageSource.FromFile("expand.png");
+        private static readonly ImageSource _collapseImg = ImageSource.FromFile("collapse.png");
         private static readonly ScreenMetrics _screenMetrics = DeviceDisplay.ScreenMetrics;
 
         private readonly IInternationalisationReference _i18n;
@@ -43,8 +43,8 @@ namespace PelveBex.PageModels
         private string _favouriteText;
         private ObservableCollection<ProductModel> _products = new ObservableCollection<ProductModel>();
         private ProductModel _selectedProduct;
-        private Xamarin.Forms.ImageSource _revealIcon = _expandImg;
-        private Xamarin.Forms.ImageSource _favouriteIcon = _unfavImg;
+        private ImageSource _revealIcon = _expandImg;
+        private ImageSource _favouriteIcon = _unfavImg;
         private bool _canToggleFavourite = true;
         
         public StorePageModel(IInternationalisationReference i18n, ISettings settings, IFavouriteRepo favouriteRepo) : base(settings)
